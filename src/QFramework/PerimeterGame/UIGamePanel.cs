@@ -16,6 +16,7 @@ namespace QFramework.PerimeterGame
 {
 	public class UIGamePanel : UIPanel
 	{
+        public enum EnumGame { pause = 2010, nextPoint = (int)BaseEventMode.PointNumClick, showAd = 2011 }
 		protected override void ProcessMsg (int eventId, QMsg msg)
 		{
 		}
@@ -288,6 +289,7 @@ namespace QFramework.PerimeterGame
 
             FnmShowOrHideImg(false,0.0f);
             FnShowLineStarInit();
+            EventCenter.BroadCast(Common.BDEvent.FuncEventType.LoadLevelSuccess);
         }
 
         private void FnmSetDataSet()

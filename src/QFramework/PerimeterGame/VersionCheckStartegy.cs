@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
@@ -8,7 +10,7 @@ using File = LORSAFEN.IO.File;
 
 namespace QFramework.PerimeterGame
 {
-    public class DLLJson
+    public class VersionDll
     {
         /// <summary>
         /// 热更新文件的版本号
@@ -44,7 +46,96 @@ namespace QFramework.PerimeterGame
 
         public static void Got()
         {
-            serverVersionDll = SerializeHelper.LoadJson<VersionDll>("http://192.168.0.196/");
+            serverVersionDll = SerializeHelper.LoadJson<VersionDll>(GlobalDataControl.Instance.FnGetStrValueById(1016));
+        }
+    }
+
+    public interface IVersionCheckStartegy
+    {
+        void VersionCheck(Action<bool, VersionDll, VersionDll> act_Result);
+        void UpdateRes(VersionDll serverVersion, Action act_Updated);
+        void FnBinCheck(Action act_Checked);
+    }
+
+    /// <summary>
+    /// 热更新检查：本地版本（已下载的记录优先）和服务器版本比较，下载服务器的热更新文件
+    /// </summary>
+    public class VersionCheckStartegy : IVersionCheckStartegy
+    {
+        /// <summary>
+        /// 已下载的热更新记录
+        /// </summary>
+        private static string Str_RecordPath
+        {
+            get { return Application.persistentDataPath.CombinePath("hotfix/hotfix.json"); }
+        }
+
+        private static VersionDll FnmGetRecord()
+        {
+            return File.Exists(Str_RecordPath) ? SerializeHelper.LoadJson<VersionDll>(Str_RecordPath) : null;
+        }
+
+        /// <summary>
+        /// 服务器连不上时当作没有新版本
+        /// </summary>
+        public void VersionCheck(Action<bool, VersionDll, VersionDll> act_Result)
+        {
+            LocalVersionDll.Got();
+            var localVersion = FnmGetRecord() ?? LocalVersionDll.localVersionDll;
+            ServerVersionDll.Got();
+            var serverVersion = ServerVersionDll.serverVersionDll;
+            bool hasNewVersion = serverVersion != null && serverVersion.ver > localVersion.ver;
+            UnityEngine.Debug.Log("本地版本:" + localVersion.ver + " 服务器版本:" + (serverVersion == null ? "无" : serverVersion.ver.ToString()));
+            act_Result(hasNewVersion, localVersion, serverVersion);
+        }
+
+        /// <summary>
+        /// 下载服务器版本的热更新文件到persistentDataPath，记录新版本后回调；进度写在Const.flt_Progress
+        /// </summary>
+        public void UpdateRes(VersionDll serverVersion, Action act_Updated)
+        {
+            Const.flt_Progress = 0;
+            var request = UnityWebRequest.Get(serverVersion.http);
+            request.SendWebRequest();
+            IDisposable poll = null;
+            poll = Observable.EveryUpdate().Subscribe(_ =>
+            {
+                if (!request.isDone)
+                {
+                    Const.flt_Progress = request.downloadProgress;
+                    return;
+                }
+                poll.Dispose();
+                if (request.error != null)
+                {
+                    UnityEngine.Debug.Log("热更新下载失败:" + request.error);
+                }
+                else
+                {
+                    var path = Application.persistentDataPath.CombinePath("hotfix/" + Path.GetFileName(new Uri(serverVersion.http).AbsolutePath));
+                    File.WriteAllBytes(path, request.downloadHandler.data);
+                    serverVersion.ad = path;
+                    SerializeHelper.SaveJson(serverVersion, Str_RecordPath);
+                    UnityEngine.Debug.Log("热更新下载完成 V." + serverVersion.ver);
+                }
+                Const.flt_Progress = 1;
+                act_Updated();
+            });
+        }
+
+        /// <summary>
+        /// 不检查服务器：有已下载的热更新时从persistentDataPath加载
+        /// </summary>
+        public void FnBinCheck(Action act_Checked)
+        {
+            var record = FnmGetRecord();
+            if (record != null && File.Exists(record.ad))
+            {
+                ILKit.LoadDLLFromStreammingAssetsPath = false;
+                ResKit.LoadResFromStreammingAssetsPath = false;
+                UnityEngine.Debug.Log("使用已下载的热更新 V." + record.ver);
+            }
+            act_Checked();
         }
     }
 }

@@ -144,11 +144,11 @@ public static class Program
             if (!child.gameObject.activeSelf) continue;
             var line = new string(' ', depth * 2) + child.name;
             var text = child.GetComponent<Text>();
-            if (text != null) line += " \"" + text.text + "\"";
+            if (text != null && text.enabled) line += " \"" + text.text + "\"";
             var image = child.GetComponent<Image>();
-            if (image != null && image.sprite != null) line += " sprite=" + image.sprite.name;
+            if (image != null && image.enabled && image.sprite != null) line += " sprite=" + image.sprite.name;
             var raw = child.GetComponent<RawImage>();
-            if (raw != null && raw.texture != null) line += " texture=" + raw.texture.name;
+            if (raw != null && raw.enabled && raw.texture != null) line += " texture=" + raw.texture.name;
             Console.WriteLine(line);
             Print(child, depth + 1);
         }

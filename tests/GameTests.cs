@@ -139,7 +139,7 @@ public class GameTests
         var screens = output.Split("> screen");
         Assert.Contains("Tr_SetPanel", screens[1]);
         Assert.DoesNotContain("Tr_SetPanel", screens[2]);
-        Assert.Contains("Text_Tip \"0cm\"", screens[2]);
+        Assert.DoesNotContain("Text_Tip \"", screens[2]);
         Assert.Contains("audio BG_BackMusic loop mute", screens[2]);
         Assert.NotNull(Play.Panel(screens[3], "UISelectPanel"));
         var set = JObject.Parse(File.ReadAllText(Path.Combine(data, "GameSet.json")));

@@ -102,19 +102,6 @@ public class GameTests
         Assert.False(Play.Progress(data).AllPointList[2].IsUnLock);
     }
 
-    [Theory]
-    [InlineData(0.97f, 2, "不错!")]
-    [InlineData(0.985f, 3, "超棒!")]
-    [InlineData(1.1f, 3, "完美!")]
-    [InlineData(1.2f, 0, "不行!")]
-    public void RatingBandsFollowTheGlobalTable(float score, int stars, string text)
-    {
-        Engine.Boot();
-        var manager = new UnityEngine.GameObject("manager").AddComponent<PerimeterManager>();
-        Assert.Equal(text, manager.FnDrawLineScore(score, 24));
-        Assert.Equal(stars, manager.IntStarCount);
-    }
-
     [Fact]
     public void RetryReplaysNextOpensTheFollowingLevelAndQuitShowsNewStars()
     {

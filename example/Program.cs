@@ -149,6 +149,7 @@ public static class Program
             if (image != null && image.enabled && image.sprite != null) line += " sprite=" + image.sprite.name;
             var raw = child.GetComponent<RawImage>();
             if (raw != null && raw.enabled && raw.texture != null) line += " texture=" + raw.texture.name;
+            if (raw != null && raw.material != null) line += " material=" + raw.material.name;
             Console.WriteLine(line);
             Print(child, depth + 1);
         }

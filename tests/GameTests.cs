@@ -46,8 +46,10 @@ public class GameTests
     {
         var output = Play.Run(Play.NewData(), Play.ToSelect + ";tap Btn_Right;wait 0.2;screen;tap Btn_Right;wait 0.2;drag ScrollView_Points 300;wait 0.6;screen;drag ScrollView_Points -300;wait 0.6;screen");
         var screens = output.Split("> screen");
+        Assert.Contains("Btn_Left material=LightUI\n  Btn_Right material=GrayUI", screens[1]);
         Assert.Contains("Text_PageNum \"2\"", screens[1]);
         Assert.Contains("Text_PageNum \"1\"", screens[2]);
+        Assert.Contains("Btn_Left material=GrayUI\n  Btn_Right material=LightUI", screens[2]);
         Assert.Contains("Text_PageNum \"2\"", screens[3]);
     }
 

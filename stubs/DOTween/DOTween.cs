@@ -32,7 +32,7 @@ namespace DG.Tweening
 {
     using DG.Tweening.Core;
 
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine }
+    public enum Ease { Linear, InSine }
     public enum LoopType { Restart, Yoyo, Incremental }
     public delegate void TweenCallback();
 

@@ -14,7 +14,6 @@ namespace QFramework
 {
     public interface IRes
     {
-        string AssetName { get; }
         Object Asset { get; }
     }
 
@@ -22,7 +21,6 @@ namespace QFramework
     {
         class Res : IRes
         {
-            public string AssetName { get; set; }
             public Object Asset { get; set; }
         }
 
@@ -68,7 +66,7 @@ namespace QFramework
                 foreach (var (name, callback) in batch)
                 {
                     var asset = Load(name, typeof(GameObject)) ?? Load(name, typeof(Object));
-                    callback?.Invoke(asset != null, new Res { AssetName = name, Asset = asset });
+                    callback?.Invoke(asset != null, new Res { Asset = asset });
                 }
                 listener?.Invoke();
             };
@@ -80,11 +78,8 @@ namespace QFramework
 
     public static class ResMgr
     {
-        public static bool Inited { get; private set; }
-
         public static void Init()
         {
-            Inited = true;
             UnityEngine.Debug.Log("ResMgr.Init: resources from " + (ResKit.LoadResFromStreammingAssetsPath ? "streaming assets" : "persistent data"));
         }
     }

@@ -14,11 +14,7 @@ namespace UnityEngine.Networking
         public string text => bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes);
     }
 
-    public class UnityWebRequestAsyncOperation
-    {
-        internal UnityWebRequest request;
-        public bool isDone => request.isDone;
-    }
+    public class UnityWebRequestAsyncOperation { }
 
     public class UnityWebRequest : IDisposable
     {
@@ -39,7 +35,7 @@ namespace UnityEngine.Networking
         {
             task = client.GetByteArrayAsync(url);
             startedAt = PlayerLoop.time;
-            return new UnityWebRequestAsyncOperation { request = this };
+            return new UnityWebRequestAsyncOperation();
         }
 
         bool Fetched()

@@ -192,20 +192,5 @@ namespace UnityEngine
     {
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        /// <summary>Linear between keys, flat beyond them.</summary>
-        public float Evaluate(float t)
-        {
-            if (keys.Length == 0) return 0;
-            if (t <= keys[0].time) return keys[0].value;
-            for (int i = 1; i < keys.Length; i++)
-                if (t <= keys[i].time)
-                {
-                    var a = keys[i - 1];
-                    var b = keys[i];
-                    return a.value + (b.value - a.value) * (t - a.time) / (b.time - a.time);
-                }
-            return keys[keys.Length - 1].value;
-        }
     }
 }

@@ -23,7 +23,9 @@ public class GameTests
     public void SettingsTrayIgnoresClicksWhileItSlides()
     {
         var output = Play.Run(Play.NewData(), "wait 0.2;tap Btn_Set;tap Btn_Set;wait 0.4;screen;tap Btn_Set;wait 0.4;screen");
-        Assert.Contains("Tr_SettingBtn", Play.Screen(output.Substring(0, output.LastIndexOf("> tap"))));
+        var open = Play.Screen(output.Substring(0, output.LastIndexOf("> tap")));
+        Assert.Contains("Tr_SettingBtn", open);
+        Assert.Contains("audio Effect_KeySound", open);
         Assert.DoesNotContain("Tr_SettingBtn", Play.Screen(output));
     }
 

@@ -80,8 +80,12 @@ namespace QFramework.PerimeterGame
         /// </summary>
         public void VersionCheck(Action<bool, VersionDll, VersionDll> act_Result)
         {
-            LocalVersionDll.Got();
-            var localVersion = FnmGetRecord() ?? LocalVersionDll.localVersionDll;
+            var localVersion = FnmGetRecord();
+            if (localVersion == null)
+            {
+                LocalVersionDll.Got();
+                localVersion = LocalVersionDll.localVersionDll;
+            }
             ServerVersionDll.Got();
             var serverVersion = ServerVersionDll.serverVersionDll;
             bool hasNewVersion = serverVersion != null && serverVersion.ver > localVersion.ver;

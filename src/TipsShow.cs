@@ -29,6 +29,11 @@ public class TipsShow : MonoBehaviour
     public float flt_MoveY = 60f;
 
     /// <summary>
+    /// 上移的目标高度
+    /// </summary>
+    private float flt_TargetY;
+
+    /// <summary>
     /// 回到未显示的状态
     /// </summary>
     public void Init()
@@ -46,6 +51,7 @@ public class TipsShow : MonoBehaviour
     {
         b_isActive = true;
         Text_Tips.text = str_Text;
+        flt_TargetY = 0;
         transform.localPosition = Vector3.zero;
         gameObject.SetActive(true);
         StartCoroutine(FnmRecycle());
@@ -56,7 +62,8 @@ public class TipsShow : MonoBehaviour
     /// </summary>
     public void ChangeType()
     {
-        transform.DOLocalMoveY(transform.localPosition.y + flt_MoveY, 0.2f);
+        flt_TargetY += flt_MoveY;
+        transform.DOLocalMoveY(flt_TargetY, 0.2f);
     }
 
     IEnumerator FnmRecycle()

@@ -18,15 +18,17 @@ public class ComponentTests
     {
         var tips = UIMgr.OpenPanel<UITips>(UILevel.PopUI);
         tips.FnPopupTips("first");
-        PlayerLoop.Run(0.5f);
+        PlayerLoop.Run(0.13f);
         tips.FnPopupTips("second");
+        PlayerLoop.Run(0.13f);
+        tips.FnPopupTips("third");
         PlayerLoop.Run(0.5f);
         var shown = tips.dic_tips.Values.OrderBy(t => t.n_id).ToList();
-        Assert.Equal(new[] { "first", "second" }, shown.Select(t => t.Text_Tips.text));
-        Assert.True(shown[0].transform.localPosition.y > shown[1].transform.localPosition.y);
+        Assert.Equal(new[] { "first", "second", "third" }, shown.Select(t => t.Text_Tips.text));
+        Assert.Equal(new[] { 120f, 60f, 0f }, shown.Select(t => (float)System.Math.Round(t.transform.localPosition.y, 3)));
         UITips.action_AddTips("queued");
-        PlayerLoop.Run(0.7f);
-        Assert.Equal(new[] { "second", "queued" }, tips.dic_tips.Values.Select(t => t.Text_Tips.text));
+        PlayerLoop.Run(0.9f);
+        Assert.Equal(new[] { "third", "queued" }, tips.dic_tips.Values.Select(t => t.Text_Tips.text));
         PlayerLoop.Run(1.6f);
         Assert.Empty(tips.dic_tips);
         Assert.Equal(5, tips.GetComponentsInChildren<TipsShow>(true).Count(t => !t.gameObject.activeSelf));

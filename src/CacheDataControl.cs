@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using QFramework;
@@ -42,6 +43,11 @@ public class CacheData
     /// 是否需要新手引导
     /// </summary>
     public bool IsNeedGuide = true;
+
+    /// <summary>
+    /// 最后一次读档的日期（yyyy-MM-dd）
+    /// </summary>
+    public string Str_LoadDay = DateTime.Today.ToString("yyyy-MM-dd");
 }
 
 /// <summary>
@@ -130,6 +136,16 @@ public class CacheDataControl
                 Int_VedioCount = global.FnGetValueById(1004)
             });
         }
+        //新的一天：每个关卡的看视频次数恢复
+        string str_Today = DateTime.Today.ToString("yyyy-MM-dd");
+        if (string.CompareOrdinal(str_Today, ClsCacheData.Str_LoadDay) > 0)
+        {
+            foreach (var point in ClsCacheData.AllPointList)
+            {
+                point.Int_VedioCount = global.FnGetValueById(1004);
+            }
+        }
+        ClsCacheData.Str_LoadDay = str_Today;
     }
 
     /// <summary>

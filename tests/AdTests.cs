@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 /// <summary>Attempts and ads from level 4 on, with the save set to each ad state.</summary>
@@ -36,6 +37,15 @@ public class AdTests
         var screen = Play.Screen(Play.Run(data, Play.ToSelect + ";tap Point4/Img_Light;wait 0.1;screen"));
         Assert.Contains("Text_Tip \"当前关卡观看视频次数已满，请挑战其他关卡或明日再来。\"", Play.Panel(screen, "UITipPanel"));
         Assert.Null(Play.Panel(screen, "UIGamePanel"));
+    }
+
+    [Fact]
+    public void VideosComeBackOnTheFirstStartOfANewDay()
+    {
+        var data = Play.Saved(edit: c => { c.AllPointList[3].Int_ChaCount = 0; c.AllPointList[3].Int_VedioCount = 0; c.Str_LoadDay = DateTime.Today.AddDays(-1).ToString("yyyy-MM-dd"); });
+        var screen = Play.Screen(Play.Run(data, Play.ToSelect + ";tap Point4/Img_Light;wait 0.1;screen"));
+        Assert.NotNull(Play.Panel(screen, "UIAdvPanel"));
+        Assert.Null(Play.Panel(screen, "UITipPanel"));
     }
 
     [Fact]

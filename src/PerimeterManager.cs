@@ -408,6 +408,7 @@ public class PerimeterManager : MonoBehaviour
                             UIMgr.ClosePanel<UISelectPanel>();
                             UIMgr.OpenPanel<UIGamePanel>();
                         };
+                        act_FailLoadAdv = () => { };
                         FnAdvSureBtn();
                         return false;
                     }

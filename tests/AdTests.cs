@@ -68,6 +68,16 @@ public class AdTests
     }
 
     [Fact]
+    public void AFullScreenVideoThatDoesNotLoadAtLevelSelectLeavesThePlayerThere()
+    {
+        var data = Play.Saved(adType: 2, edit: c => c.Int_ChaCount = 1);
+        var screen = Play.Screen(Play.Run(data, Play.ToSelect + ";tap Point4/Img_Light;wait 0.3;down RawImg_BG;wait 1;up RawImg_BG;wait 6;tap Btn_Quit;wait 0.5;tap Point5/Img_Light;wait 0.5;screen", "--offline --nofill"));
+        Assert.Contains("Text_Tip \"无法加载广告\"", Play.Panel(screen, "UITipPanel"));
+        Assert.NotNull(Play.Panel(screen, "UISelectPanel"));
+        Assert.Null(Play.Panel(screen, "UIOverPanel"));
+    }
+
+    [Fact]
     public void EmptySharedPoolPlaysAFullScreenVideoBeforeTheLevel()
     {
         var data = Play.Saved(adType: 2);

@@ -8,11 +8,13 @@ using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>Start and hot-fix check. The tests that go online share this class, so the server
-/// stand-in on 127.0.0.1:8089 is up for one of them at a time.</summary>
+/// stand-in on 127.0.0.1:8089 is up for one of them at a time; one runs the boot object in the
+/// shared engine, so the class is in that collection.</summary>
+[Collection("engine")]
 public class HotFixTests
 {
-    /// <summary>Serves stubs/hotfix-server as the README's python server does.</summary>
-    static HttpListener Serve()
+    /// <summary>Serves stubs/hotfix-server (or DIR) as the README's python server does.</summary>
+    static HttpListener Serve(string dir = null)
     {
         var listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:8089/");
@@ -24,8 +26,9 @@ public class HotFixTests
                 try
                 {
                     var context = listener.GetContext();
-                    var bytes = File.ReadAllBytes(Path.Combine(Play.Root, "stubs/hotfix-server", context.Request.Url.AbsolutePath.TrimStart('/')));
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                    var path = Path.Combine(dir ?? Path.Combine(Play.Root, "stubs/hotfix-server"), context.Request.Url.AbsolutePath.TrimStart('/'));
+                    if (!File.Exists(path)) context.Response.StatusCode = 404;
+                    else context.Response.OutputStream.Write(File.ReadAllBytes(path));
                     context.Response.Close();
                 }
                 catch (HttpListenerException) { return; }
@@ -70,6 +73,40 @@ public class HotFixTests
         Assert.Contains("使用已下载的热更新 V.1.1", output);
         Assert.Contains("ResMgr.Init: resources from persistent data", output);
         Assert.NotNull(Play.Panel(Play.Screen(output), "UILoadPanel"));
+    }
+
+    [Fact]
+    public void FilesComeFromADownloadExactlyWhenOneIsRecorded()
+    {
+        Engine.Boot();
+        PlayerLoop.Boot(Application.dataPath, Application.persistentDataPath, false);
+        var hotfix = Path.Combine(Application.persistentDataPath, "hotfix");
+        Directory.CreateDirectory(hotfix);
+        File.WriteAllText(Path.Combine(hotfix, "hotfix.bytes"), "code");
+        File.WriteAllText(Path.Combine(hotfix, "hotfix.json"), "{\"ver\":1.1,\"ad\":\"" + Path.Combine(hotfix, "hotfix.bytes") + "\"}");
+        using (Serve()) StartGame();
+        Assert.False(ILKit.LoadDLLFromStreammingAssetsPath || ResKit.LoadResFromStreammingAssetsPath);
+        Directory.Delete(hotfix, true);
+        var server = Play.NewData();
+        File.WriteAllText(Path.Combine(server, "hotfix.json"), "{\"ver\":9,\"http\":\"http://127.0.0.1:8089/missing.bytes\"}");
+        using (Serve(server)) StartGame();
+        PlayerLoop.Boot(Application.dataPath, Application.persistentDataPath, true);
+        Assert.True(ILKit.LoadDLLFromStreammingAssetsPath && ResKit.LoadResFromStreammingAssetsPath);
+    }
+
+    /// <summary>The boot scene's object; the game is stopped before it starts once the check enables it.</summary>
+    static void StartGame()
+    {
+        var boot = new GameObject("Boot");
+        boot.SetActive(false);
+        boot.AddComponent<QFramework.PerimeterGame.VersionCheck>();
+        var logic = boot.AddComponent<GameLogic>();
+        logic.enabled = false;
+        boot.SetActive(true);
+        for (int i = 0; i < 300 && !logic.enabled; i++) PlayerLoop.Frame();
+        logic.enabled = false;
+        Object.Destroy(boot);
+        UIMgr.ClosePanel<UILoading>();
     }
 
     [Theory]

@@ -90,7 +90,7 @@ namespace QFramework.PerimeterGame
             var serverVersion = ServerVersionDll.serverVersionDll;
             bool hasNewVersion = serverVersion != null && serverVersion.ver > localVersion.ver;
             UnityEngine.Debug.Log("本地版本:" + localVersion.ver + " 服务器版本:" + (serverVersion == null ? "无" : serverVersion.ver.ToString()));
-            act_Result(hasNewVersion, localVersion, serverVersion);
+            FnBinCheck(() => act_Result(hasNewVersion, localVersion, serverVersion));
         }
 
         /// <summary>
@@ -124,19 +124,22 @@ namespace QFramework.PerimeterGame
                 }
                 Const.flt_Progress = 1;
                 act_Updated();
+                //回调里切到了persistentDataPath，以下载记录为准：下载失败时仍用原来的文件
+                FnBinCheck(() => { });
             });
         }
 
         /// <summary>
-        /// 不检查服务器：有已下载的热更新时从persistentDataPath加载
+        /// 不检查服务器：有已下载的热更新时从persistentDataPath加载，否则从streamingAssetsPath
         /// </summary>
         public void FnBinCheck(Action act_Checked)
         {
             var record = FnmGetRecord();
-            if (record != null && File.Exists(record.ad))
+            bool b_Downloaded = record != null && File.Exists(record.ad);
+            ILKit.LoadDLLFromStreammingAssetsPath = !b_Downloaded;
+            ResKit.LoadResFromStreammingAssetsPath = !b_Downloaded;
+            if (b_Downloaded)
             {
-                ILKit.LoadDLLFromStreammingAssetsPath = false;
-                ResKit.LoadResFromStreammingAssetsPath = false;
                 UnityEngine.Debug.Log("使用已下载的热更新 V." + record.ver);
             }
             act_Checked();

@@ -435,7 +435,7 @@ public class PerimeterManager : MonoBehaviour
             return false;
         }
         int tarValue = intPointNum + value;
-        if (!list_NoContains.Contains(intPointNum) &&
+        if (!list_NoContains.Contains(tarValue) &&
             GlobalDataControl.Instance.Cls_GloablValueData.Int_Platform != 0)
         {
             switch (GlobalDataControl.Instance.Cls_GloablValueData.Int_AdvState)
@@ -443,13 +443,12 @@ public class PerimeterManager : MonoBehaviour
                 //1 广告视频 2 强制插屏
                 //广告的次数
                 case 1:
-                    act_RewardAdv =FnmAdvRewardToCha;
+                    // Moved to the target only when the reward comes, so FnmAdvRewardToCha credits
+                    // the target level and a cancelled offer leaves the current level in place.
+                    act_RewardAdv = () => { intPointNum = tarValue; FnmAdvRewardToCha(); };
                     if (CacheDataControl.Instance.ClsCacheData.AllPointList[tarValue].Int_ChaCount <= 0)
                     {
                         if (CacheDataControl.Instance.ClsCacheData.AllPointList[tarValue].Int_VedioCount > 0){
-                                // Moved to the target first so FnmAdvRewardToCha credits the
-                                // target level.
-                                intPointNum = tarValue;
                                 FnmShowAdvPanel("本关免费次数已用完，看视频可免费进入。");
                                 act_AfterAdv = () => {   //进入关卡
                                 UIMgr.ClosePanel<UIOverPanel>();
@@ -468,6 +467,7 @@ public class PerimeterManager : MonoBehaviour
                     if (CacheDataControl.Instance.ClsCacheData.Int_ChaCount <= 0)
                     {
                         act_AfterAdv = () => { //进入关卡
+                            intPointNum = tarValue;
                             UIMgr.ClosePanel<UIOverPanel>();
                             EventCenter.BroadCast<int>((int)UIGamePanel.EnumGame.nextPoint, value);
                         };

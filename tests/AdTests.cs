@@ -52,9 +52,23 @@ public class AdTests
     public void NextFollowsTheAttemptRulesForTheNextLevel()
     {
         var data = Play.Saved(edit: c => c.AllPointList[4].Int_ChaCount = 0);
-        var screen = Play.Screen(Play.Run(data, Play.ToSelect + ";tap Point4/Img_Light;wait 0.3;down RawImg_BG;wait 3.6;up RawImg_BG;wait 5;tap Btn_Next;wait 0.1;screen"));
-        Assert.NotNull(Play.Panel(screen, "UIAdvPanel"));
-        Assert.Contains("Text_PointNum \"关卡 4\"", screen);
+        var screens = Play.Run(data, Play.ToSelect + ";tap Point4/Img_Light;wait 0.3;down RawImg_BG;wait 3.6;up RawImg_BG;wait 5;tap Btn_Next;wait 0.1;tap Btn_Chancel;wait 0.1;tap Btn_Next;wait 0.1;screen;tap Btn_Sure;wait 12;screen").Split("> screen");
+        Assert.NotNull(Play.Panel(screens[1], "UIAdvPanel"));
+        Assert.Contains("Text_PointNum \"关卡 4\"", screens[1]);
+        Assert.Contains("Text_PointNum \"关卡 5\"", screens[2]);
+        var point = Play.Progress(data).AllPointList[4];
+        Assert.Equal(1, point.Int_ChaCount);
+        Assert.Equal(1, point.Int_VedioCount);
+    }
+
+    [Fact]
+    public void NextChecksTheNextLevelsFreeRangeAndEntersItAfterAFullScreenVideo()
+    {
+        var win = ";wait 0.3;down RawImg_BG;wait 3.6;up RawImg_BG;wait 6;tap Btn_Next;wait 1;screen";
+        var offered = Play.Screen(Play.Run(Play.Saved(edit: c => c.AllPointList[3].Int_ChaCount = 0), Play.ToSelect + ";tap Point3/Img_Light" + win));
+        Assert.NotNull(Play.Panel(offered, "UIAdvPanel"));
+        var entered = Play.Screen(Play.Run(Play.Saved(adType: 2, edit: c => c.Int_ChaCount = 1), Play.ToSelect + ";tap Point4/Img_Light" + win));
+        Assert.Contains("Text_PointNum \"关卡 5\"", entered);
     }
 
     [Fact]

@@ -232,9 +232,9 @@ public class PerimeterManager : MonoBehaviour
     /// </summary>
     public void FnFigurePageNum() {
         // Counts unlocked levels with at least one star. 12 such levels put the page at 13 / 12...
-        // that is, 12 / 12 + 1 = 2. 11 such levels stay on page 1.
+        // that is, 12 / 12 + 1 = 2. 11 such levels stay on page 1. Never past the last page.
         var list = CacheDataControl.Instance.ClsCacheData.AllPointList.FindAll(x => x.IsUnLock && x.Int_StarCount > 0)??new List<PointData>();
-        IntPageNum = (list.Count / 12) + 1;  
+        IntPageNum = Mathf.Min((list.Count / Const.Int_PagePointCount) + 1, intPageCount);  
     }
 
     /// <summary>

@@ -109,6 +109,11 @@ public class ShadowCamera : MonoBehaviour {
         FnPlayerFollow();
     }
 
+    void OnDestroy() {
+        //释放渲染纹理
+        rt_Depth.Release();
+    }
+
     /// <summary>
     /// 设置着色器
     /// </summary>

@@ -199,5 +199,7 @@ namespace DG.Tweening
             DOTween.To<Vector2>(m, () => m.mainTextureOffset, v => m.mainTextureOffset = v, (s, p) => s + (end - s) * p, duration);
 
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
+
+        public static int DOKill(this Material target, bool complete = false) => DOTween.Kill(target, complete);
     }
 }

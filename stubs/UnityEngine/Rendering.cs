@@ -29,6 +29,9 @@ namespace UnityEngine
             this.depth = depth;
             this.format = format;
         }
+
+        /// <summary>Frees the texture's GPU memory; nothing is rendered here, so there is none.</summary>
+        public void Release() { }
     }
 
     public class Sprite : Object

@@ -115,6 +115,7 @@ namespace QFramework.PerimeterGame
         private RectTransform rectTr_value;
         private float flt_DrawLine;                      //当前画的长度
         private bool is_DrawCurrline;                      //是否开始画现阶段的线
+        private IDisposable dis_StarCheck;                 //上一次结算的星星检测订阅
 
         private PerimeterManager cls_Manager;
         private ResLoader resLoader;
@@ -1026,8 +1027,10 @@ namespace QFramework.PerimeterGame
             }
 
             // Each star lights only once per level because of the isChange flags. Only runs with a
-            // non-zero finish state let the bar trigger them.
-            Observable.EveryUpdate()
+            // non-zero finish state let the bar trigger them. The previous finish's check is
+            // disposed first.
+            dis_StarCheck?.Dispose();
+            dis_StarCheck = Observable.EveryUpdate()
                 .Where(_ => is_DrawCurrline)
                 .Subscribe(_ =>
                 {
@@ -1424,6 +1427,8 @@ namespace QFramework.PerimeterGame
         {
             //释放本地缓存
             resLoader.Recycle2Cache();
+            //停止流动光材质上的循环动画
+            for (int i = 1; i < lre_DashLines.Length; i++) lre_DashLines[i].material.DOKill();
             // Coroutines are stopped before the listeners are removed, so no pending draw or fold
             // can run on a closed panel.
             StopAllCoroutines();

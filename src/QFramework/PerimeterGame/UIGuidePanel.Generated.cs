@@ -73,6 +73,9 @@ namespace  QFramework.PerimeterGame
 		protected override void OnClose()
 		{
 		      EventCenter.RemoveListener<bool>(4002, FnGetResult);
+		      //停止箭头和圆圈的循环动画
+		      Img_Next.transform.DOKill();
+		      Img_Circle.DOKill();
 		}
 
 		private void Update()
@@ -268,6 +271,8 @@ namespace  QFramework.PerimeterGame
 			else
 			{
 				Txt_Context.text = PerimeterGuideDataControl.Instance.FnGetDataByChapterId(8).Str_GuideContent;
+				// The pulse was killed mid-shrink, so the finger goes back to full size before the retry.
+				Img_Finger.transform.localScale = Vector3.one;
 				int_step = 6;
 				Act_CheckCondition = FnmStepCheck4;
 			}
@@ -349,6 +354,7 @@ namespace  QFramework.PerimeterGame
 			if (tweenerCircle!=null)
 			{
 				tweenerCircle.Kill(false);
+				Img_Circle.DOKill();
 			}
 			Img_Circle.transform.localScale = Vector3.one;
 			Tr_Finger.gameObject.SetActive(true);

@@ -48,10 +48,10 @@ namespace  QFramework.PerimeterGame
 			});
 			
 			//显示进度
-			Observable.EveryUpdate().Where(_ =>Const.flt_Progress<1).Subscribe(_ =>{
+			Observable.EveryUpdate().Where(_ =>Const.flt_Progress<=1).Subscribe(_ =>{
 				Text_jd.text=Const.flt_Progress*100+"%";
 				
-			});
+			}).AddTo(this);
 			
 			// The update starts only after both observers are subscribed; HotFix must be set or
 			// this call throws.

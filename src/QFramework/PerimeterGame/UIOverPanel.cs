@@ -116,7 +116,8 @@ namespace QFramework.PerimeterGame
 			
 		protected override void OnClose ()
 		{
-			
+			//释放本地缓存
+			loader.Recycle2Cache ();
 			Btn_Quit.onClick.RemoveAllListeners ();
 			Btn_Next.onClick.RemoveAllListeners ();
 			Btn_Restart.onClick.RemoveAllListeners ();

@@ -77,6 +77,8 @@ namespace QFramework.PerimeterGame
 
 		protected override void OnClose()
 		{
+			//释放本地缓存
+			loader.Recycle2Cache();
 			Btn_Back.onClick.RemoveAllListeners();
 			Btn_Left.onClick.RemoveAllListeners();
 			Btn_Right.onClick.RemoveAllListeners();

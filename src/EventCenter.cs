@@ -51,7 +51,7 @@ public static class EventCenter
 }
 
 /// <summary>
-/// 游戏界面的事件id，新手引导按数值广播
+/// 游戏界面的事件id
 /// </summary>
 public enum BaseEventMode
 {

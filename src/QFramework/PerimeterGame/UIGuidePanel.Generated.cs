@@ -72,7 +72,7 @@ namespace  QFramework.PerimeterGame
 	
 		protected override void OnClose()
 		{
-		      EventCenter.RemoveListener<bool>(4002, FnGetResult);
+		      EventCenter.RemoveListener<bool>((int)BaseEventMode.GuideSuccess, FnGetResult);
 		      //停止箭头和圆圈的循环动画
 		      Img_Next.transform.DOKill();
 		      Img_Circle.DOKill();
@@ -113,7 +113,7 @@ namespace  QFramework.PerimeterGame
 			Img_Next.transform.DOLocalMoveY(Img_Next.transform.localPosition.y + 10f, 0.5f).SetLoops(-1, LoopType.Yoyo);
 			int_step = 1;
 			Text_Tip.gameObject.SetActive(false);
-			EventCenter.AddListener<bool>(4002, FnGetResult);
+			EventCenter.AddListener<bool>((int)BaseEventMode.GuideSuccess, FnGetResult);
 			Img_Tip.sprite=Singleton<AtlasManager>.Instance.FnGetSprite("TipAtlas",cls_Manager.StrFormulaName);
 			Img_Tip.SetNativeSize();
 			// Chapter 1 text is shown here and the step then moves to 2, so the first release
@@ -186,13 +186,13 @@ namespace  QFramework.PerimeterGame
 				FnmFingerAnimation(0.2f);
 				Img_Circle.gameObject.SetActive(true);
 				// The step moves to 7 here, the only value the press check accepts.
-				EventCenter.BroadCast<int>(2002, 0);
+				EventCenter.BroadCast<int>((int)BaseEventMode.PointNumClick, 0);
 				Tr_Content.gameObject.SetActive(false);
 				Img_Mask.ColorAlpha(PerimeterGuideDataControl.Instance.FnGetDataByChapterId(int_step).Int_MaskAlpha / 100f);
 				int_step++;
 				Tr_Finger.position = Tr_FingerPos1.position;
 				Tr_Finger.gameObject.SetActive(true);
-				EventCenter.BroadCast(2007);
+				EventCenter.BroadCast((int)BaseEventMode.PointGuideLine);
 				Act_CheckCondition = FnmStepCheck5_1;
 			}
 		}
@@ -207,7 +207,7 @@ namespace  QFramework.PerimeterGame
 			{
 				tweenerFinger.Kill(false);
 				Text_Tip.gameObject.SetActive(true);
-				EventCenter.BroadCast(2008, true);
+				EventCenter.BroadCast((int)BaseEventMode.PintGuideDraw, true);
 				Act_CheckCondition = FnmStepCheck5_2;
 				tweenerCircle.Kill(false);
 			}
@@ -224,7 +224,7 @@ namespace  QFramework.PerimeterGame
 				int_step++;
 				Text_Tip.gameObject.SetActive(false);
 				Tr_Finger.gameObject.SetActive(false);
-				EventCenter.BroadCast(2008, false);
+				EventCenter.BroadCast((int)BaseEventMode.PintGuideDraw, false);
 			}
 		}
 
@@ -240,8 +240,8 @@ namespace  QFramework.PerimeterGame
 				Tr_Finger.gameObject.SetActive(false);
 				Tr_Content.gameObject.SetActive(false);
 				Text_Tip.gameObject.SetActive(false);
-				EventCenter.BroadCast(2009);
-				EventCenter.BroadCast(2004, true);
+				EventCenter.BroadCast((int)BaseEventMode.PintGuideOver);
+				EventCenter.BroadCast((int)BaseEventMode.SetFormulaShowHide, true);
 				CacheDataControl.Instance.ClsCacheData.IsNeedGuide = false;
 				CloseSelf();
 				Act_CheckCondition = FnmNullAct;
@@ -287,11 +287,11 @@ namespace  QFramework.PerimeterGame
 			if (int_step<=4)
 			{
 				Img_Next.gameObject.SetActive(true);
-				EventCenter.BroadCast(2006,true);
+				EventCenter.BroadCast((int)BaseEventMode.SetDashLineShowHide,true);
 				Tr_Content.transform.position = Tr_ContentPos1.position;
 				Txt_Context.text = PerimeterGuideDataControl.Instance.FnGetDataByChapterId(4).Str_GuideContent;
 				Tr_Finger.gameObject.SetActive(false);
-				EventCenter.BroadCast(2005,false);
+				EventCenter.BroadCast((int)BaseEventMode.SetGuideLineShowHide,false);
 				Tr_Formula.gameObject.SetActive(true);
 				Act_CheckCondition = FnCloseFormula;
 			}
@@ -304,10 +304,10 @@ namespace  QFramework.PerimeterGame
 		{
 			if (isUp&&int_step <= 4)
 			{
-				EventCenter.BroadCast(2006,true);
+				EventCenter.BroadCast((int)BaseEventMode.SetDashLineShowHide,true);
 				Tr_Content.transform.position = Tr_ContentPos3.position;
 				Txt_Context.text = PerimeterGuideDataControl.Instance.FnGetDataByChapterId(5).Str_GuideContent;
-				EventCenter.BroadCast(2005, true);
+				EventCenter.BroadCast((int)BaseEventMode.SetGuideLineShowHide, true);
 				Tr_Formula.gameObject.SetActive(false);
 				Btn_Formula.gameObject.SetActive(false);
 				Btn_Formula.onClick.RemoveListener(FnmShowFormula);

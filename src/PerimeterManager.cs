@@ -640,11 +640,11 @@ public class PerimeterManager : MonoBehaviour
     private int FnmMandatoryAdvWelfareCount(int pointNum) {
         // Pays out only on the first level of a page (0, 12, 24…) and once per page, as tracked in
         // Dic_Reward.
-        int pageNum = pointNum / 12; //每页12个
+        int pageNum = pointNum / Const.Int_PagePointCount; //每页12个
         int Int_ChaCount = 0; 
         int lastValue = 0;
         //12个解锁一个完结奖励
-        if (!(pointNum % 12 == 0) || 
+        if (!(pointNum % Const.Int_PagePointCount == 0) || 
             (CacheDataControl.Instance.ClsCacheData.Dic_Reward.ContainsKey(pageNum) && CacheDataControl.Instance.ClsCacheData.Dic_Reward[pageNum])){
             return Int_ChaCount;
         }

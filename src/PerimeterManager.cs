@@ -319,10 +319,10 @@ public class PerimeterManager : MonoBehaviour
         }
         // The over panel opens 2 s later in every case. AddTo ties the timer to this object so it
         // is disposed with it.
-        IActionChainExtention.AddTo(Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(_ =>
+        Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(_ =>
         {
             UIMgr.OpenPanel<UIOverPanel>( data: new UIOverPanelData(restart));
-        }), this);
+        }).AddTo(this);
         
         // Saved last so every change above is included.
         CacheDataControl.Instance.FnSaveCacheData();

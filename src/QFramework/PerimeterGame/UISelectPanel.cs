@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using LORSAFEN.Extension;
-using Debug = Debug.log;
+using Debug = UnityEngine.Debug;
 
 namespace QFramework.PerimeterGame
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using System.Security.Cryptography;
-using Debug = Debug.log;
+using Debug = UnityEngine.Debug;
 using File = LORSAFEN.IO.File;
 
 namespace QFramework.PerimeterGame
@@ -89,7 +89,7 @@ namespace QFramework.PerimeterGame
             ServerVersionDll.Got();
             var serverVersion = ServerVersionDll.serverVersionDll;
             bool hasNewVersion = serverVersion != null && serverVersion.ver > localVersion.ver;
-            UnityEngine.Debug.Log("本地版本:" + localVersion.ver + " 服务器版本:" + (serverVersion == null ? "无" : serverVersion.ver.ToString()));
+            Debug.Log("本地版本:" + localVersion.ver + " 服务器版本:" + (serverVersion == null ? "无" : serverVersion.ver.ToString()));
             FnBinCheck(() => act_Result(hasNewVersion, localVersion, serverVersion));
         }
 
@@ -112,7 +112,7 @@ namespace QFramework.PerimeterGame
                 poll.Dispose();
                 if (request.error != null)
                 {
-                    UnityEngine.Debug.Log("热更新下载失败:" + request.error);
+                    Debug.Log("热更新下载失败:" + request.error);
                 }
                 else
                 {
@@ -120,7 +120,7 @@ namespace QFramework.PerimeterGame
                     File.WriteAllBytes(path, request.downloadHandler.data);
                     serverVersion.ad = path;
                     SerializeHelper.SaveJson(serverVersion, Str_RecordPath);
-                    UnityEngine.Debug.Log("热更新下载完成 V." + serverVersion.ver);
+                    Debug.Log("热更新下载完成 V." + serverVersion.ver);
                 }
                 Const.flt_Progress = 1;
                 act_Updated();
@@ -140,7 +140,7 @@ namespace QFramework.PerimeterGame
             ResKit.LoadResFromStreammingAssetsPath = !b_Downloaded;
             if (b_Downloaded)
             {
-                UnityEngine.Debug.Log("使用已下载的热更新 V." + record.ver);
+                Debug.Log("使用已下载的热更新 V." + record.ver);
             }
             act_Checked();
         }

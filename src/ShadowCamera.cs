@@ -119,10 +119,6 @@ public class ShadowCamera : MonoBehaviour {
     /// </summary>
     void SetShader()
     {
-        Matrix4x4 world2Cam = ca_Shadow.worldToCameraMatrix;
-        Matrix4x4 camProj = ca_Shadow.projectionMatrix;
-        Matrix4x4 clipMtVp = GL.GetGPUProjectionMatrix(camProj, false) * world2Cam;
-
         // Resent every frame because the camera moves with the player; false requests the platform
         // clip-space matrix for rendering to the screen rather than to a texture.
         projector.material.SetMatrix("_ProjCamera_Matrix", GL.GetGPUProjectionMatrix(ca_Shadow.projectionMatrix, false));

@@ -120,16 +120,6 @@ namespace UnityEngine
     {
         public float[] m;
         public static Matrix4x4 identity => new Matrix4x4 { m = new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 } };
-
-        public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-        {
-            var r = new float[16];
-            for (int i = 0; i < 4; i++)
-                for (int j = 0; j < 4; j++)
-                    for (int k = 0; k < 4; k++)
-                        r[i * 4 + j] += a.m[i * 4 + k] * b.m[k * 4 + j];
-            return new Matrix4x4 { m = r };
-        }
     }
 
     public static class Mathf

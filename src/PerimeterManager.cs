@@ -539,14 +539,14 @@ public class PerimeterManager : MonoBehaviour
             case 1:
                 Log.Invoke("播放激励性广告");
                 GameLogic.Instance.Cls_Advertising.LoadRewardAd(FnLoadRewardAd);
-                FnCloseAdMask();
+                FnOpenAdMask();
                 break;
             case 2:
                 Log.Invoke("播放强制性广告");
                 // Broadcasts pause with false before loading.
                 EventCenter.BroadCast<bool>((int)UIGamePanel.EnumGame.pause, false);
                 GameLogic.Instance.Cls_Advertising.LoadFullScreenVideoAd(FnLoadFullScreenRewardAd);
-                FnCloseAdMask();
+                FnOpenAdMask();
                 break;
         }
     }
@@ -572,7 +572,7 @@ public class PerimeterManager : MonoBehaviour
     /// <summary>
     /// 打开广告加载遮罩
     /// </summary>
-    private void FnCloseAdMask() {
+    private void FnOpenAdMask() {
         UIMgr.OpenPanel<UIMaskPanel>(UILevel.PopUI, data:new UIMaskPanelData {
             Content = "加载中",
             Delay = 10f

@@ -1,4 +1,4 @@
-using UnityEngine;
+using LORSAFEN.Extension;
 
 /// <summary>
 /// 表格数据模型：一行数据按表头名称解析
@@ -22,8 +22,6 @@ public abstract class DataModel
     /// </summary>
     protected int ParseInt(string str_Value)
     {
-        int int_Value;
-        int.TryParse(str_Value, out int_Value);
-        return int_Value;
+        return str_Value.TryToIntOrZero();
     }
 }

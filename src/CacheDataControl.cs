@@ -132,8 +132,8 @@ public class CacheDataControl
             ClsCacheData.AllPointList.Add(new PointData
             {
                 IsUnLock = i == 0,
-                Int_ChaCount = global.FnGetValueById(1002),
-                Int_VedioCount = global.FnGetValueById(1004)
+                Int_ChaCount = global.Cls_GloablValueData.Int_ChaCount,
+                Int_VedioCount = global.Cls_GloablValueData.Int_VedioCount
             });
         }
         //新的一天：每个关卡的看视频次数恢复
@@ -142,7 +142,7 @@ public class CacheDataControl
         {
             foreach (var point in ClsCacheData.AllPointList)
             {
-                point.Int_VedioCount = global.FnGetValueById(1004);
+                point.Int_VedioCount = global.Cls_GloablValueData.Int_VedioCount;
             }
         }
         ClsCacheData.Str_LoadDay = str_Today;
